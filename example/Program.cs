@@ -78,27 +78,33 @@ public static class Program
 		string line;
 		while (!Host.quit && (line = Console.ReadLine()) != null)
 		{
-			Console.WriteLine("> " + line);
-			string[] words = line.Trim().Split(' ');
-			try
+			Command(line);
+		}
+	}
+
+	// Runs one typed command: at least one frame.
+	public static void Command(string line)
+	{
+		Console.WriteLine("> " + line);
+		string[] words = line.Trim().Split(' ');
+		try
+		{
+			switch (words[0])
 			{
-				switch (words[0])
-				{
-					case "look": Host.Frame(); Console.Write(Host.Look()); break;
-					case "click": Host.Tap(line.Trim().Substring(6)); break;
-					case "key": Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
-					case "stick": Joystick.touch = new Vector2(Number(words[1]), Number(words[2])); Host.Frame(); break;
-					case "wait": Host.Run(Number(words[1])); break;
-					case "pause": Host.Pause(Number(words[1])); break;
-					case "recv": PlayGamesPlatform.Instance.RealTime.Receive(words[1], string.Join(" ", words, 2, words.Length - 2)); Host.Frame(); break;
-					case "leave": PlayGamesPlatform.Instance.RealTime.Leave(words[1]); Host.Frame(); break;
-					default: throw new FormatException();
-				}
+				case "look": Host.Frame(); Console.Write(Host.Look()); break;
+				case "click": Host.Tap(line.Trim().Substring(6)); break;
+				case "key": Host.Press((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); break;
+				case "stick": Joystick.touch = new Vector2(Number(words[1]), Number(words[2])); Host.Frame(); break;
+				case "wait": Host.Run(Number(words[1])); break;
+				case "pause": Host.Pause(Number(words[1])); break;
+				case "recv": PlayGamesPlatform.Instance.RealTime.Receive(words[1], string.Join(" ", words, 2, words.Length - 2)); Host.Frame(); break;
+				case "leave": PlayGamesPlatform.Instance.RealTime.Leave(words[1]); Host.Frame(); break;
+				default: throw new FormatException();
 			}
-			catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
-			{
-				Console.WriteLine("Commands: look, click TEXT, key Escape, stick X Y, wait S, pause S, recv ID TEXT, leave ID");
-			}
+		}
+		catch (Exception e) when (e is FormatException || e is ArgumentException || e is IndexOutOfRangeException)
+		{
+			Console.WriteLine("Commands: look, click TEXT, key Escape, stick X Y, wait S, pause S, recv ID TEXT, leave ID");
 		}
 	}
 

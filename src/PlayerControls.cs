@@ -10,7 +10,7 @@ public class PlayerControls : MonoBehaviour
 	public char team;
 	public bool controlsEnabled;
 	public float speed = 5f;
-	public float kickForce = 12f;
+	public float kickForce = 20f;
 	public float kickRadius = 1.5f; //raggio della KickArea
 	private float fontsize = 0.027f;
 	private string participantId;

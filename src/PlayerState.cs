@@ -3,7 +3,7 @@ using UnityEngine;
 //Statistiche del giocatore
 public class PlayerState : MonoBehaviour
 {
-	public float ballControl = 1f; //drag della palla toccata dal giocatore
+	public float ballControl = 2f; //drag della palla toccata dal giocatore
 	public int bordoHitCount;
 	public int matchKickCount;
 	public int poleHitCount;
