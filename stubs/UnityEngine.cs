@@ -238,8 +238,6 @@ namespace UnityEngine
 		public static Vector2 zero { get { return new Vector2(0, 0); } }
 		public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
 		public Vector2 normalized { get { float m = magnitude; return m == 0 ? zero : this / m; } }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
 		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
 		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
 		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
@@ -282,6 +280,7 @@ namespace UnityEngine
 		internal static bool loading;
 		internal static double pausedTime;
 		internal static int? levelToLoad;
+		static int frames;
 		internal static KeyCode key;
 		internal static string tap;
 		public static List<Action> levels = new List<Action>();
@@ -293,7 +292,7 @@ namespace UnityEngine
 		{
 			roots.Clear(); kept.Clear(); invokes.Clear(); touching.Clear(); later.Clear(); levels.Clear(); drawn.Clear();
 			PlayerPrefs.ints.Clear();
-			Time.time = 0; pausedTime = 0; levelToLoad = null; quit = false; Social.Active = null;
+			Time.time = frames = 0; pausedTime = 0; levelToLoad = null; quit = false; Social.Active = null;
 		}
 
 		// A prefab: an object outside the scene, used only to be instantiated.
@@ -316,7 +315,7 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			Time.time += Time.deltaTime;
+			Time.time = ++frames * Time.deltaTime;
 			List<Action> now = later.ToList();
 			later.Clear();
 			foreach (Action a in now) a();

@@ -111,7 +111,7 @@ public class GameTests
 	[Fact]
 	public void KickNeedsTheBallInTheKickAreaAndTouchGivesControl()
 	{
-		Run("Alice", "click Play", "click Practice", "click Kick");
+		Run("Alice", "click Play", "click Practice", "look", "click Kick");
 		Assert.Equal(0f, Ball().velocity.magnitude);
 		Assert.Equal(1f, Ball().drag);
 		Then("stick 1 -0.3", "wait 0.5", "stick 0 0");
