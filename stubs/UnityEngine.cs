@@ -32,6 +32,7 @@ namespace UnityEngine
 			if (g.transform.parent != null) g.transform.parent.children.Remove(g.transform);
 			Host.roots.Remove(g);
 			Host.kept.Remove(g);
+			Host.invokes.RemoveAll(i => i.behaviour.gameObject.destroyed);
 		}
 		public static void DontDestroyOnLoad(Object target) { Host.kept.Add((GameObject)target); }
 	}
@@ -275,7 +276,7 @@ namespace UnityEngine
 		internal static List<GameObject> roots = new List<GameObject>();
 		internal static HashSet<GameObject> kept = new HashSet<GameObject>();
 		internal static List<Invocation> invokes = new List<Invocation>();
-		internal static HashSet<string> touching = new HashSet<string>();
+		internal static HashSet<(Collider2D, Collider2D)> touching = new HashSet<(Collider2D, Collider2D)>();
 		internal static List<Action> later = new List<Action>();
 		internal static bool loading;
 		internal static double pausedTime;
@@ -322,7 +323,7 @@ namespace UnityEngine
 			Physics();
 			foreach (Behaviour b in Behaviours(null))
 			{
-				if (!b.enabled || b.gameObject.destroyed) continue;
+				if (!b.enabled) continue;
 				if (!b.started) { b.started = true; Call(b, "Start"); }
 				Call(b, "Update");
 			}
@@ -332,7 +333,7 @@ namespace UnityEngine
 				Call(i.behaviour, i.method);
 			}
 			drawn.Clear();
-			foreach (Behaviour b in Behaviours(null)) if (b.enabled && b.started && !b.gameObject.destroyed) Call(b, "OnGUI");
+			foreach (Behaviour b in Behaviours(null)) if (b.enabled && b.started) Call(b, "OnGUI");
 			key = KeyCode.None;
 			tap = null;
 			if (levelToLoad != null) Load(levelToLoad.Value);
@@ -371,7 +372,6 @@ namespace UnityEngine
 		{
 			levelToLoad = null;
 			foreach (GameObject g in roots.Where(g => !kept.Contains(g)).ToList()) Object.Destroy(g);
-			invokes.RemoveAll(i => i.behaviour.gameObject.destroyed);
 			List<GameObject> before = roots.ToList();
 			loading = true;
 			levels[index]();
@@ -381,19 +381,19 @@ namespace UnityEngine
 
 		static void Physics()
 		{
-			foreach (Rigidbody2D r in Scene().Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null))
+			List<GameObject> scene = Scene().ToList();
+			foreach (Rigidbody2D r in scene.Select(g => g.GetComponent<Rigidbody2D>()).Where(r => r != null))
 			{
 				r.velocity = r.velocity * Math.Max(0f, 1f - r.drag * Time.deltaTime);
 				r.transform.position = r.transform.position + (Vector3)(r.velocity * Time.deltaTime);
 			}
-			List<CircleCollider2D> colliders = Scene().Select(g => g.GetComponent<CircleCollider2D>()).Where(c => c != null).ToList();
+			List<CircleCollider2D> colliders = scene.Select(g => g.GetComponent<CircleCollider2D>()).Where(c => c != null).ToList();
 			foreach (CircleCollider2D a in colliders)
 				foreach (CircleCollider2D b in colliders)
 				{
-					string pair = a.GetHashCode() + "-" + b.GetHashCode();
 					bool overlap = a != b && ((Vector2)(a.transform.position - b.transform.position)).magnitude < a.radius + b.radius;
-					if (!overlap) touching.Remove(pair);
-					else if (touching.Add(pair)) foreach (Behaviour h in Behaviours(a.gameObject)) Call(h, "OnCollisionEnter2D", new Collision2D { collider = b });
+					if (!overlap) touching.Remove((a, b));
+					else if (touching.Add((a, b))) foreach (Behaviour h in Behaviours(a.gameObject)) Call(h, "OnCollisionEnter2D", new Collision2D { collider = b });
 				}
 		}
 
@@ -419,14 +419,13 @@ namespace UnityEngine
 		internal static GameObject Clone(GameObject original, Transform parent)
 		{
 			GameObject g = new GameObject(original.name);
-			g.components.Clear();
-			foreach (Component c in original.components)
+			g.transform.localPosition = original.transform.localPosition;
+			foreach (Component c in original.components.Where(c => !(c is Transform)))
 			{
-				Component copy = c is Transform ? new Transform { localPosition = ((Transform)c).localPosition } : c.Copy();
+				Component copy = c.Copy();
 				copy.gameObject = g;
 				if (copy is Behaviour) ((Behaviour)copy).started = false;
 				g.components.Add(copy);
-				if (copy is Transform) g.transform = (Transform)copy;
 			}
 			if (parent != null) g.transform.parent = parent;
 			foreach (Transform c in original.transform.children) Clone(c.gameObject, g.transform);
