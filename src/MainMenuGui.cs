@@ -38,21 +38,21 @@ public class MainMenuGui : MonoBehaviour
 		// the shared skin asset.
 		GUI.skin.button.fontSize = (int)(Screen.width * fontsize);
 		GUI.skin.label.fontSize = (int)(Screen.width * fontsize);
-		// Buttons are half the screen height wide and a fifth of it tall, centred horizontally. At
-		// 1920x1080 each is 540x216 at x=690, with tops 0.15 of the height apart.
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.28f,Screen.height*0.5f, Screen.height*0.2f), appString.menu_play))
+		// Buttons are half the screen height wide and 0.15 of it tall, centred horizontally. At
+		// 1920x1080 each is 540x162 at x=690, with tops 0.15 of the height apart, so none overlaps.
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.28f,Screen.height*0.5f, Screen.height*0.15f), appString.menu_play))
 		{
 			Play ();
 		}
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.43f,Screen.height*0.5f, Screen.height*0.2f), appString.menu_rankings))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.43f,Screen.height*0.5f, Screen.height*0.15f), appString.menu_rankings))
 		{
 			Rankings ();
 		}
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.58f,Screen.height*0.5f, Screen.height*0.2f), appString.menu_achievement))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.58f,Screen.height*0.5f, Screen.height*0.15f), appString.menu_achievement))
 		{
 			Achievements ();
 		}		
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.73f,Screen.height*0.5f, Screen.height*0.2f), appString.menu_logout))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.73f,Screen.height*0.5f, Screen.height*0.15f), appString.menu_logout))
 		{
 			DoSignOut();
 		}

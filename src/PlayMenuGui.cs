@@ -25,20 +25,20 @@ public class PlayMenuGui : MonoBehaviour
 		GUI.skin = GuiSkin;
 		GUI.skin.button.fontSize = (int)(Screen.width * fontsize);
 		GUI.skin.label.fontSize = (int)(Screen.width * fontsize);
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.28f,Screen.height*0.5f, Screen.height*0.2f), appString.play_practice))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.28f,Screen.height*0.5f, Screen.height*0.15f), appString.play_practice))
 		{
 			this.enabled = false;
 			GameObject.Find("Practice").GetComponent<Practice>().enabled = true;
 		}
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.43f,Screen.height*0.5f, Screen.height*0.2f), appString.play_one))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.43f,Screen.height*0.5f, Screen.height*0.15f), appString.play_one))
 		{
 			Multiplayer (GameSetting.MatchType.MultiplayerOne);
 		}
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.58f,Screen.height*0.5f, Screen.height*0.2f), appString.play_two))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.58f,Screen.height*0.5f, Screen.height*0.15f), appString.play_two))
 		{
 			Multiplayer (GameSetting.MatchType.MultiplayerTwo);
 		}
-		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.73f,Screen.height*0.5f, Screen.height*0.2f), appString.play_back))
+		if (GUI.Button (new Rect ((Screen.width-Screen.height*0.5f)/2, Screen.height*0.73f,Screen.height*0.5f, Screen.height*0.15f), appString.play_back))
 		{
 			Back ();
 		}
