@@ -179,7 +179,7 @@ public class MultiplayerOnline : MonoBehaviour
 		// Update uses this flag to tell a room dropped mid-match apart from one that never
 		// connected.
 		matchStarted = true;
-		Debug.Log (("CHECK " + matchLoadingGui));
+		Debug.Log ("CHECK " + matchLoadingGui);
 		matchLoadingGui.enabled = false;
 		
 		//Creo la joystick prima qui, perchè ovviamente va creata per ogni player
@@ -218,7 +218,7 @@ public class MultiplayerOnline : MonoBehaviour
 		//Dopo il primo Kick, non ci sarà più bisogno di distruggere l'oggetto
 		//Però è meglio tenerlo, probabilmente la configurazione sarà riassegnata più volte, bisognerà aggiungerla così in caso di goal.
 		Destroy(ball);
-		ball = (GameObject)Instantiate(gameSetting.ballPrefab,gameSetting.getBallSpawn(),Quaternion.identity);;
+		ball = (GameObject)Instantiate(gameSetting.ballPrefab,gameSetting.getBallSpawn(),Quaternion.identity);
 		
 		//Creazione player in base agli id dei partecipant
 		SetupPlayers();

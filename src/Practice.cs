@@ -101,7 +101,7 @@ public class Practice : MonoBehaviour {
 		//Dopo il primo Kick, non ci sarà più bisogno di distruggere l'oggetto
 		//Però è meglio tenerlo, probabilmente la configurazione sarà riassegnata più volte, bisognerà aggiungerla così in caso di goal.
 		Destroy(ball);
-		ball = (GameObject)Instantiate(gameSetting.ballPrefab,gameSetting.getBallSpawn(),Quaternion.identity);;
+		ball = (GameObject)Instantiate(gameSetting.ballPrefab,gameSetting.getBallSpawn(),Quaternion.identity);
 		// The single player is recreated at the first spawn point after every goal, together with
 		// a new ball.
 		Destroy(mPlayer); //Distruggo il player precedente nel caso.
