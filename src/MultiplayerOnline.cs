@@ -67,14 +67,14 @@ public class MultiplayerOnline : MonoBehaviour
 		playerState = GameObject.Find ("Common").GetComponent<PlayerState>();
 		mListener = MultiplayerListener.getInstance();
 
-		GameObject common;
-		common = GameObject.Find ("Multiplayer");
+		GameObject multiplayer;
+		multiplayer = GameObject.Find ("Multiplayer");
 
-		matchLoadingGui = common.GetComponent<MatchLoadingGui>();
-		matchAbortGui = common.GetComponent<MatchAbortGui>();
-		goalGui = common.GetComponent<GoalGui>(); 
-		matchEndedGui = common.GetComponent<MatchEndedGui>();
-		matchPlayerGui = common.GetComponent<MatchPlayerGui>();
+		matchLoadingGui = multiplayer.GetComponent<MatchLoadingGui>();
+		matchAbortGui = multiplayer.GetComponent<MatchAbortGui>();
+		goalGui = multiplayer.GetComponent<GoalGui>(); 
+		matchEndedGui = multiplayer.GetComponent<MatchEndedGui>();
+		matchPlayerGui = multiplayer.GetComponent<MatchPlayerGui>();
 
 		portasx = GameObject.Find ("Portasx").transform.FindChild ("Palosx"); //ci spostiamo sulla parte visiva che contiene lo scoring
 		portadx = GameObject.Find ("Portadx").transform.FindChild ("Palosx"); //ci spostiamo sulla parte visiva che contiene lo scoring
