@@ -487,8 +487,7 @@ public class MultiplayerOnline : MonoBehaviour
 			currentTime = Network.time;
 		} else {
 
-			double updateTime = Network.time;
-			double pauseTime =  updateTime - currentTime;
+			double pauseTime = Network.time - currentTime;
 
 			// The clock is clamped at zero. The next UpdateTime tick then ends the match.
 			double difference = timeLeft - pauseTime;
