@@ -25,8 +25,8 @@ public class WelcomeGui : MonoBehaviour {
         //seting callback            
         Debug.Log("App lang = "+Application.systemLanguage);
         // The callback must exist before Authenticate runs below.
-        mAuthCallback = (bool obj) => {
-            if (obj)
+        mAuthCallback = (bool success) => {
+            if (success)
             {
                 Debug.Log("Auth succeeded");
                 SwitchToMainMenu();
